@@ -1,0 +1,64 @@
+using Calritro.App.Core;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using System.ComponentModel;
+
+namespace Calritro.App.Android
+{
+    public class ExtendedListViewRenderer : ListViewRenderer
+    {
+        /// <summary>
+        /// Separator visibility is applied once the native control exists; a missing element or
+        /// control leaves the defaults.
+        /// </summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+        {
+            base.OnElementChanged(e);
+            var extendedListView = (ExtendedListView)this.Element;
+
+            if (extendedListView == null || this.Control == null)
+            {
+                return;
+            }
+
+            SetSeparatorVisibility(extendedListView);
+
+        }
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var extendedListView = this.Element as ExtendedListView;
+
+            if (extendedListView == null)
+            {
+                return;
+            }
+
+            // Reacts to the MaxLines key of ExtendedLabel, not to a list property, and that key is
+            // then not passed to the base renderer.
+            if (e.PropertyName == ExtendedLabel.MaxLinesProperty.PropertyName)
+            {
+                SetSeparatorVisibility(extendedListView);
+            }
+            else
+            {
+                base.OnElementPropertyChanged(sender, e);
+            }
+        }
+
+        private void SetSeparatorVisibility(ExtendedListView element)
+        {
+            if (element.IsSeparatorLineVisibile)
+            {
+                Control.DividerHeight = 1;
+            }
+            else
+            {
+                // Clearing the divider drawable together with a zero height removes the lines
+                // fully.
+                Control.Divider = null;
+                Control.DividerHeight = 0;
+            }
+        }
+
+    }
+}

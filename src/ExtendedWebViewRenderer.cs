@@ -1,0 +1,25 @@
+using Calritro.App.Core;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Calritro.App.Android
+{
+	public class ExtendedWebViewRenderer : WebViewRenderer
+	{
+		public ExtendedWebViewRenderer ()
+		{
+		}
+		protected override void OnElementChanged (ElementChangedEventArgs<WebView> e)
+		{
+			base.OnElementChanged (e);
+			var element = Element as FormWebView;
+			if (element != null) {
+				// The Forms view calls this to refresh CanGoBackNew from the native WebView, which
+				// Forms does not track itself.
+				element.UpdateGoBackAction = () => {
+					element.CanGoBackNew = Control.CanGoBack ();
+				};
+			}
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using Calritro.App.Core;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using Android.Graphics.Drawables;
+using Android.Graphics;
+
+
+namespace Calritro.App.Android
+{
+    public class PopupPageRenderer : PageRenderer
+    {
+        /// <summary>
+        /// The tab bar overlay is shown while a popup page is alive and hidden on detach. The
+        /// finalizer repeats the hide, but only when the GC runs, at an unpredictable time.
+        /// </summary>
+        public PopupPageRenderer()
+        {
+            MainActivity.SharedInstance.SetOverlayOnTabBar(ViewStates.Visible);
+        }
+
+        ~PopupPageRenderer()
+        {
+            MainActivity.SharedInstance.SetOverlayOnTabBar(ViewStates.Invisible);
+        }
+
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+            MainActivity.SharedInstance.SetOverlayOnTabBar(ViewStates.Invisible);
+        }
+    }
+}
