@@ -3,6 +3,8 @@ using Calritro.App.Core;
 using Calritro.App.Core.Interface;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.Clipboard))]
+
 namespace Calritro.App.Android
 {
     public class Clipboard : IClip

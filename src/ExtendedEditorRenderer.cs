@@ -4,6 +4,8 @@ using Xamarin.Forms.Platform.Android;
 using System.ComponentModel;
 using Android.Graphics;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.ExtendedEditor), typeof(Calritro.App.Android.ExtendedEditorRenderer))]
+
 namespace Calritro.App.Android
 {
     public class ExtendedEditorRenderer : EditorRenderer

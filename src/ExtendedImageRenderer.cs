@@ -5,6 +5,7 @@ using Xamarin.Forms.Platform.Android;
 using Calritro.App.Core;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.ExtendedImage), typeof(Calritro.App.Android.ExtendedImageRenderer))]
 
 namespace Calritro.App.Android
 {

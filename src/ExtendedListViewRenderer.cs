@@ -3,6 +3,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using System.ComponentModel;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.ExtendedListView), typeof(Calritro.App.Android.ExtendedListViewRenderer))]
+
 namespace Calritro.App.Android
 {
     public class ExtendedListViewRenderer : ListViewRenderer

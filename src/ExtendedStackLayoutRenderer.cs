@@ -5,6 +5,8 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Calritro.App.Core;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.ExtendedStackLayout), typeof(Calritro.App.Android.ExtendedStackLayoutRenderer))]
+
 namespace Calritro.App.Android
 {
     public class ExtendedStackLayoutRenderer : VisualElementRenderer<StackLayout>

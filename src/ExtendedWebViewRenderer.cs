@@ -2,6 +2,8 @@ using Calritro.App.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.FormWebView), typeof(Calritro.App.Android.ExtendedWebViewRenderer))]
+
 namespace Calritro.App.Android
 {
 	public class ExtendedWebViewRenderer : WebViewRenderer

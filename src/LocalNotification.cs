@@ -11,6 +11,8 @@ using Android.Widget;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.LocalNotification))]
+
 namespace Calritro.App.Android
 {
 	public class LocalNotification : ILocalNotification

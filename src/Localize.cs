@@ -5,6 +5,8 @@ using Android.App;
 using Calritro.App.Core.Interface;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.Localize))]
+
 namespace Calritro.App.Android
 {
     public class Localize : ILocalize

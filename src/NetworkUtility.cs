@@ -2,6 +2,8 @@ using Calritro.App.Core;
 using Calritro.App.Core.Interface;
 using Android.Net;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.NetworkUtility))]
+
 namespace Calritro.App.Android
 {
     public class NetworkUtility : INetwork

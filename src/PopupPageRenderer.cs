@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.PopupPage), typeof(Calritro.App.Android.PopupPageRenderer))]
 
 namespace Calritro.App.Android
 {

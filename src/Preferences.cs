@@ -6,6 +6,8 @@ using Android.App;
 using System.Collections;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.Preferences))]
+
 namespace Calritro.App.Android
 {
     public class Preferences : IPreferences

@@ -4,6 +4,8 @@ using Xamarin.Forms.Platform.Android;
 using Android.Content;
 using AndroidHUD;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.ProgressHud))]
+
 namespace Calritro.App.Android
 {
     public class ProgressHud : IHud

@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Android.Content;
 using Calritro.App.Core.Views;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Calritro.App.Core.Views.RootPage), typeof(Calritro.App.Android.RootPageRenderer))]
+
 namespace Calritro.App.Android
 {
     public class RootPageRenderer : MasterDetailRenderer

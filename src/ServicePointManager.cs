@@ -3,6 +3,7 @@ using Calritro.App.Core;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.ServicePointManager))]
 
 namespace Calritro.App.Android
 {

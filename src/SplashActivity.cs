@@ -8,9 +8,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Gms.Gcm.Iid;
-using Android.Gms.Gcm;
-using Android.Gms.Common.Apis;
 using Calritro.App.Core;
 
 namespace Calritro.App.Android

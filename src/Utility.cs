@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Android.Util;
-using Java.Security;
 using Xamarin.Forms;
 using Calritro.App.Core;
 using Android.Content.PM;
@@ -10,10 +9,10 @@ using Android.App;
 using Android.Content.Res;
 using Calritro.App.Core.Views;
 using Xamarin.Forms.Platform.Android;
-using Calritro.App.Core.Database.Models;
 using Uri = Android.Net.Uri;
 using System.Globalization;
-using Calritro.App.Core.Database;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Calritro.App.Android.Utility))]
 
 namespace Calritro.App.Android
 {
