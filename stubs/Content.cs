@@ -234,23 +234,20 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, SensorLandscape = 6, FullSensor = 10 }
+    public enum ScreenOrientation { Unspecified = -1, Portrait = 1, SensorLandscape = 6, FullSensor = 10 }
 
     [Flags]
     public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128, ScreenSize = 1024 }
 
     public class PackageInfo
     {
-        public string PackageName, VersionName;
+        public string VersionName;
     }
 
     public class PackageManager
     {
-        public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo
-        {
-            PackageName = packageName,
-            VersionName = (string)Phone.Manifest.Attribute(Phone.AndroidNs + "versionName"),
-        };
+        public PackageInfo GetPackageInfo(string packageName, int flags) =>
+            new PackageInfo { VersionName = (string)Phone.Manifest.Attribute(Phone.AndroidNs + "versionName") };
     }
 }
 
@@ -377,7 +374,6 @@ namespace Android.App
         public void AddContentView(View view, ViewGroup.LayoutParams layoutParams) => Content.AddView(view, layoutParams);
         public View FindViewById(int id) => Content.FindViewById(id);
         public void StartActivityForResult(Intent intent, int requestCode) => Phone.StartActivity(intent);
-        public void Finish() => Phone.Finish(this);
     }
 
     public class AlertDialog
@@ -528,7 +524,7 @@ namespace Android.OS
         public string GetString(string key) => TryGetValue(key, out var value) ? value as string : null;
     }
 
-    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, M = 23 }
+    public enum BuildVersionCodes { M = 23 }
 
     public static class Build
     {

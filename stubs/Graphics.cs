@@ -75,7 +75,7 @@ namespace Android.Graphics.Drawables
 
     public class GradientDrawable : Drawable
     {
-        public enum Orientation { TopBottom, BottomTop, LeftRight, RightLeft }
+        public enum Orientation { TopBottom }
 
         readonly Orientation orientation;
         int[] colors;
@@ -110,12 +110,7 @@ namespace Android.Text
 
         public List<(object What, int Start, int End, SpanTypes Flags)> Spans { get; } = new List<(object, int, int, SpanTypes)>();
 
-        public void SetSpan(object what, int start, int end, SpanTypes flags)
-        {
-            if (start < 0 || end > text.Length || start > end)
-                throw new IndexOutOfRangeException($"span {start}..{end} outside 0..{text.Length}");
-            Spans.Add((what, start, end, flags));
-        }
+        public void SetSpan(object what, int start, int end, SpanTypes flags) => Spans.Add((what, start, end, flags));
 
         public override string ToString() => text;
     }

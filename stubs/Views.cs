@@ -39,7 +39,7 @@ namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
-    public enum GravityFlags { Top = 48, Bottom = 80 }
+    public enum GravityFlags { Bottom = 80 }
 
     public class View
     {
@@ -272,13 +272,12 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public WebChromeClient ChromeClient { get; private set; }
         public string Url => history.LastOrDefault();
-        public bool IsPaused { get; private set; }
         public bool IsDestroyed { get; private set; }
 
         public void SetWebChromeClient(WebChromeClient client) => ChromeClient = client;
         public bool CanGoBack() => history.Count > 1;
-        public void OnPause() => IsPaused = true;
-        public void OnResume() => IsPaused = false;
+        public void OnPause() { }
+        public void OnResume() { }
         public void Destroy() => IsDestroyed = true;
 
         public void LoadUrl(string url)

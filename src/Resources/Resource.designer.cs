@@ -15,98 +15,52 @@ namespace Calritro.App.Android
 		
 		public partial class Boolean
 		{
-			
-			// aapt resource value: 0x7F040000
 			public const int isTablet = 2130968576;
 		}
 		
 		public partial class Color
 		{
-			
-			// aapt resource value: 0x7F050001
 			public const int mw_color_off_white = 2131034113;
-			
-			// aapt resource value: 0x7F050000
 			public const int mw_color_red = 2131034112;
 		}
 		
 		public partial class Drawable
 		{
-			
-			// aapt resource value: 0x7F020000
 			public const int edit_text_view_background = 2130837504;
-			
-			// aapt resource value: 0x7F020001
 			public const int icon = 2130837505;
-			
-			// aapt resource value: 0x7F020002
 			public const int icon_notification = 2130837506;
-			
-			// aapt resource value: 0x7F020003
 			public const int icon_notification_asset = 2130837507;
-			
-			// aapt resource value: 0x7F020004
 			public const int logo_small = 2130837508;
-			
-			// aapt resource value: 0x7F020005
 			public const int tab_selector = 2130837509;
 		}
 		
 		public partial class Id
 		{
-			
-			// aapt resource value: 0x7F080000
 			public const int rel_layout = 2131230720;
-			
-			// aapt resource value: 0x7F080002
 			public const int TabImage = 2131230722;
-			
-			// aapt resource value: 0x7F080003
 			public const int TabTxtLabel = 2131230723;
-			
-			// aapt resource value: 0x7F080001
 			public const int versionName = 2131230721;
 		}
 		
 		public partial class Layout
 		{
-			
-			// aapt resource value: 0x7F030000
 			public const int custom_video_player_layout = 2130903040;
-			
-			// aapt resource value: 0x7F030001
 			public const int SplashLayout = 2130903041;
-			
-			// aapt resource value: 0x7F030002
 			public const int TabLayout = 2130903042;
 		}
 		
 		public partial class String
 		{
-			
-			// aapt resource value: 0x7F060003
 			public const int favourites = 2131099651;
-			
-			// aapt resource value: 0x7F060002
 			public const int history = 2131099650;
-			
-			// aapt resource value: 0x7F060000
 			public const int home = 2131099648;
-			
-			// aapt resource value: 0x7F060001
 			public const int products = 2131099649;
-			
-			// aapt resource value: 0x7F060004
 			public const int scanner = 2131099652;
-			
-			// aapt resource value: 0x7F060005
 			public const int voucher = 2131099653;
 		}
 		
 		public partial class Style
 		{
-			
-			// aapt resource value: 0x7F070000
 			public const int Theme_Splash = 2131165184;
 		}
 	}
