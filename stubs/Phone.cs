@@ -164,9 +164,9 @@ namespace Android.Host
 
         public static void TapNotification(Notification notification)
         {
+            var posted = ((NotificationManager)Services[Context.NotificationService]).Posted;
             if (notification.AutoCancel)
-                foreach (var posted in ((NotificationManager)Services[Context.NotificationService]).Posted.Where(p => p.Value == notification).ToList())
-                    ((NotificationManager)Services[Context.NotificationService]).Posted.Remove(posted.Key);
+                foreach (var id in posted.Where(p => p.Value == notification).Select(p => p.Key).ToList()) posted.Remove(id);
             notification.ContentIntent.Send();
         }
 
