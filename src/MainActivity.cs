@@ -22,6 +22,7 @@ namespace Calritro.App.Android
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            mOverlay = new View(this) { Visibility = ViewStates.Invisible };
             SharedInstance = this;
 
             Xamarin.Forms.Forms.Init(this, bundle);
@@ -29,7 +30,6 @@ namespace Calritro.App.Android
 
             var tabBar = new FrameLayout(this);
             tabBar.AddView(new MWTabHost(this));
-            mOverlay = new View(this) { Visibility = ViewStates.Invisible };
             tabBar.AddView(mOverlay);
             AddContentView(tabBar, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent,
                 (int)(50 * Resources.DisplayMetrics.Density), GravityFlags.Bottom));
