@@ -137,7 +137,6 @@ namespace Android.Views
     /// <summary>Builds views from the app's Resources/layout files.</summary>
     public class LayoutInflater
     {
-        static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
         readonly Context context;
 
         public LayoutInflater(Context context) { this.context = context; }
@@ -155,9 +154,9 @@ namespace Android.Views
             var name = element.Name.LocalName;
             var type = typeof(View).Assembly.GetType("Android.Widget." + name) ?? typeof(View).Assembly.GetType("Android.Views." + name);
             var view = (View)Activator.CreateInstance(type, context);
-            var id = (string)element.Attribute(android + "id");
+            var id = (string)element.Attribute(Phone.AndroidNs + "id");
             if (id != null) view.Id = context.Resources.GetIdentifier(id.Substring(id.IndexOf('/') + 1), "id", null);
-            var textColor = (string)element.Attribute(android + "textColor");
+            var textColor = (string)element.Attribute(Phone.AndroidNs + "textColor");
             if (textColor != null) ((Android.Widget.TextView)view).SetTextColor(context.Resources.GetColor(context.Resources.GetIdentifier(textColor.Substring(7), "color", null)));
             foreach (var child in element.Elements())
                 ((ViewGroup)view).AddView(Build(child));
