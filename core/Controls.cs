@@ -37,14 +37,14 @@ namespace Calritro.App.Core
 
     public class ExtendedListView : ListView
     {
-        public bool IsSeparatorLineVisibile { get; set; } = true;
-    }
+        public static readonly BindableProperty IsSeparatorLineVisibileProperty =
+            BindableProperty.Create(nameof(IsSeparatorLineVisibile), typeof(bool), typeof(ExtendedListView), true);
 
-    /// <summary>
-    /// MaxLines and its MaxLinesProperty come from Label.
-    /// </summary>
-    public class ExtendedLabel : Label
-    {
+        public bool IsSeparatorLineVisibile
+        {
+            get { return (bool)GetValue(IsSeparatorLineVisibileProperty); }
+            set { SetValue(IsSeparatorLineVisibileProperty, value); }
+        }
     }
 
     public class ExtendedStackLayout : StackLayout

@@ -49,9 +49,8 @@ namespace Calritro.App.Android
         }
 
         /// <summary>
-        /// The default font leaves the native settings unchanged. The typeface and text size are
-        /// reloaded only when the family changes, so a size-only change with the same family is not
-        /// applied.
+        /// The default font leaves the native settings unchanged. The typeface is reloaded only when
+        /// the family changes; the text size is set each time.
         /// </summary>
         private void SetFont(ExtendedEditor element)
         {
@@ -65,8 +64,8 @@ namespace Calritro.App.Android
             {
                 mFontFamily = font.FontFamily;
                 mTypeFace = TypefaceManager.GetTypeface(mFontFamily);
-                this.Control.SetTextSize(global::Android.Util.ComplexUnitType.Sp, font.ToScaledPixel());
             }
+            this.Control.SetTextSize(global::Android.Util.ComplexUnitType.Sp, font.ToScaledPixel());
 
             // A font missing from the assets gives null, and the current typeface is kept.
             if (mTypeFace != null)

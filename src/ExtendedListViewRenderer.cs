@@ -35,9 +35,7 @@ namespace Calritro.App.Android
                 return;
             }
 
-            // Reacts to the MaxLines key of ExtendedLabel, not to a list property, and that key is
-            // then not passed to the base renderer.
-            if (e.PropertyName == ExtendedLabel.MaxLinesProperty.PropertyName)
+            if (e.PropertyName == ExtendedListView.IsSeparatorLineVisibileProperty.PropertyName)
             {
                 SetSeparatorVisibility(extendedListView);
             }

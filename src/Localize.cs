@@ -12,13 +12,13 @@ namespace Calritro.App.Android
     public class Localize : ILocalize
     {
         /// <summary>
-        /// Java writes locales as "en_US", while .NET expects "en-US", so the underscore is
-        /// swapped; the WriteLine calls only log both forms and the thread cultures.
+        /// Java writes locales as "en_US", while .NET expects "en-US", so the language tag is
+        /// used; the WriteLine calls only log both forms and the thread cultures.
         /// </summary>
         public CultureInfo GetCurrentCultureInfo()
         {
             var androidLocale = Java.Util.Locale.Default;
-            var netLanguage = androidLocale.ToString().Replace("_", "-");
+            var netLanguage = androidLocale.ToLanguageTag();
             Console.WriteLine("android:"+androidLocale.ToString());
             Console.WriteLine("net:" + netLanguage);
 
@@ -35,7 +35,7 @@ namespace Calritro.App.Android
         public void SetLocale()
         {
             var androidLocale = Java.Util.Locale.Default;
-            var netLanguage = androidLocale.ToString().Replace("_", "-"); // turns pt_BR into pt-BR
+            var netLanguage = androidLocale.ToLanguageTag(); // turns pt_BR into pt-BR
             var ci = new CultureInfo(netLanguage);
             Thread.CurrentThread.CurrentCulture = ci;
             Thread.CurrentThread.CurrentUICulture = ci;

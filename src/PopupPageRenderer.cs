@@ -1,3 +1,4 @@
+using System.Linq;
 using Calritro.App.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -15,7 +16,7 @@ namespace Calritro.App.Android
     {
         /// <summary>
         /// The tab bar overlay is shown while a popup page is alive and hidden on detach. The
-        /// finalizer repeats the hide, but only when the GC runs, at an unpredictable time.
+        /// finalizer repeats the hide on the main thread, unless another popup page is shown.
         /// </summary>
         public PopupPageRenderer()
         {
@@ -24,7 +25,11 @@ namespace Calritro.App.Android
 
         ~PopupPageRenderer()
         {
-            MainActivity.SharedInstance.SetOverlayOnTabBar(ViewStates.Invisible);
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (!Application.Current.MainPage.Navigation.ModalStack.OfType<PopupPage>().Any())
+                    MainActivity.SharedInstance.SetOverlayOnTabBar(ViewStates.Invisible);
+            });
         }
 
         protected override void OnDetachedFromWindow()

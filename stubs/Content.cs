@@ -599,10 +599,21 @@ namespace Java.Util
     public class Locale
     {
         readonly string language, country;
+        string script = "";
 
         public Locale(string language, string country) { this.language = language; this.country = country; }
 
+        /// <summary>A tag of language, then an optional four-letter script, then an optional region.</summary>
+        public static Locale ForLanguageTag(string tag)
+        {
+            var parts = tag.Split('-').ToList();
+            var script = parts.Count > 1 && parts[1].Length == 4 ? parts[1] : "";
+            if (script != "") parts.RemoveAt(1);
+            return new Locale(parts[0], parts.Count > 1 ? parts[1] : "") { script = script };
+        }
+
         public static Locale Default { get; set; }
-        public override string ToString() => country == "" ? language : language + "_" + country;
+        public override string ToString() => language + (country + script == "" ? "" : "_" + country) + (script == "" ? "" : "_#" + script);
+        public string ToLanguageTag() => string.Join("-", new[] { language, script, country }.Where(part => part != ""));
     }
 }

@@ -150,16 +150,24 @@ public class AppTests
         Assert.Null(Phone.Dialog);
     }
 
+    static void PushPopup() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new PopupPage());
+    static void PopPopup() => Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+
     [Fact]
     public void PopupPageCoversTheTabBarWhileShown()
     {
         StartMain();
         var overlay = MWTabHost.SharedInstance.Parent.GetChildAt(1);
         Assert.Equal(ViewStates.Invisible, overlay.Visibility);
-        Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new PopupPage());
+        PushPopup();
         Assert.Equal(ViewStates.Visible, overlay.Visibility);
-        Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
+        PopPopup();
         Assert.Equal(ViewStates.Invisible, overlay.Visibility);
+        PushPopup();
+        System.GC.Collect();
+        System.GC.WaitForPendingFinalizers();
+        Phone.Run(50);
+        Assert.Equal(ViewStates.Visible, overlay.Visibility);
     }
 
     [Fact]
@@ -307,6 +315,8 @@ public class AppTests
             Assert.Equal("pt-BR", DependencyService.Get<ILocalize>().GetCurrentCultureInfo().Name);
             DependencyService.Get<ILocalize>().SetLocale();
             Assert.Equal(("pt-BR", "pt-BR"), (CultureInfo.CurrentCulture.Name, CultureInfo.CurrentUICulture.Name));
+            Java.Util.Locale.Default = Java.Util.Locale.ForLanguageTag("zh-Hant-TW");
+            Assert.Equal("zh-Hant-TW", DependencyService.Get<ILocalize>().GetCurrentCultureInfo().Name);
         }
         finally
         {
