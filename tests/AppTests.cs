@@ -150,6 +150,7 @@ public class AppTests
         Assert.Null(Phone.Dialog);
     }
 
+    // Own methods, so that no temporary of the test keeps a popped page alive for the GC.
     static void PushPopup() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new PopupPage());
     static void PopPopup() => Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
 
