@@ -69,23 +69,22 @@ namespace Calritro.App.Android
 			int start = 0;
 			foreach (var span in formattedString.Spans) {
 				if (span.Text != null) {
-					var start2 = start;
-					var end = start2 + span.Text.Length;
-					start = end;
+					var end = start + span.Text.Length;
 					// Attribute for Color
 					if (span.ForegroundColor != Color.Default) {
-						spannable.SetSpan (new global::Android.Text.Style.ForegroundColorSpan (span.ForegroundColor.ToAndroid ()), start2, end, global::Android.Text.SpanTypes.InclusiveExclusive);
+						spannable.SetSpan (new global::Android.Text.Style.ForegroundColorSpan (span.ForegroundColor.ToAndroid ()), start, end, global::Android.Text.SpanTypes.InclusiveExclusive);
 					} else if (defaultForegroundColor != Color.Default) {
-						spannable.SetSpan (new global::Android.Text.Style.ForegroundColorSpan (defaultForegroundColor.ToAndroid ()), start2, end, global::Android.Text.SpanTypes.InclusiveExclusive);
+						spannable.SetSpan (new global::Android.Text.Style.ForegroundColorSpan (defaultForegroundColor.ToAndroid ()), start, end, global::Android.Text.SpanTypes.InclusiveExclusive);
 					}
 					if (span.BackgroundColor != Color.Default) {
-						spannable.SetSpan (new global::Android.Text.Style.BackgroundColorSpan (span.BackgroundColor.ToAndroid ()), start2, end, global::Android.Text.SpanTypes.InclusiveExclusive);
+						spannable.SetSpan (new global::Android.Text.Style.BackgroundColorSpan (span.BackgroundColor.ToAndroid ()), start, end, global::Android.Text.SpanTypes.InclusiveExclusive);
 					}
 
 					// Attribute for Font
 					if (!string.IsNullOrEmpty (span.FontFamily)) {
-						spannable.SetSpan (new FormattedStringExtensions.TypefaceFontSpan (span.FontFamily,span.FontSize, view), start2, end, global::Android.Text.SpanTypes.ExclusiveExclusive);
+						spannable.SetSpan (new TypefaceFontSpan (span.FontFamily,span.FontSize, view), start, end, global::Android.Text.SpanTypes.ExclusiveExclusive);
 					}				
+					start = end;
 				}
 			}
 			return spannable;
