@@ -66,7 +66,7 @@ namespace Calritro.App.Android
 			var notificationPendingIntent = PendingIntent.GetActivity(context, 0, mainActIntent, PendingIntentFlags.UpdateCurrent);			
 
 
-			var appIcon =  BitmapFactory.DecodeResource (context.Resources, (int)global::Android.OS.Build.VERSION.SdkInt > 19 ? Resource.Drawable.icon_notification_asset : Resource.Drawable.icon);
+			var appIcon =  BitmapFactory.DecodeResource (context.Resources, global::Android.OS.Build.VERSION.SdkInt > BuildVersionCodes.Kitkat ? Resource.Drawable.icon_notification_asset : Resource.Drawable.icon);
 			var builder = new Notification.Builder(context)
 				.SetAutoCancel(true)
 				.SetContentIntent(notificationPendingIntent)

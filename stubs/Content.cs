@@ -524,7 +524,7 @@ namespace Android.OS
         public string GetString(string key) => TryGetValue(key, out var value) ? value as string : null;
     }
 
-    public enum BuildVersionCodes { M = 23 }
+    public enum BuildVersionCodes { Kitkat = 19, M = 23 }
 
     public static class Build
     {
