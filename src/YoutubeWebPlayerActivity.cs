@@ -40,7 +40,7 @@ namespace Calritro.App.Android
 			mWebView.LayoutParameters = new ViewGroup.LayoutParams (
 				ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-			mWebView.Settings.JavaScriptEnabled = (true);
+			mWebView.Settings.JavaScriptEnabled = true;
 			mWebView.SetWebChromeClient (new MyWebChromeClient());
 
 			mRootView.AddView (mWebView);
